@@ -1,0 +1,7 @@
+/// <summary>
+/// Single-method contract; each implementer decides what a partial rebuild skips.
+/// </summary>
+public interface Ferr2D_IPath
+{
+	void Build(bool aFullRebuild);
+}
