@@ -1,0 +1,67 @@
+using StandIn;
+using UnityEngine;
+using UnityStandardAssets._2D;
+using Xunit;
+
+public class PlayerTests
+{
+    [Fact]
+    public void WalkRunTurnAndStop()
+    {
+        Game.Start("Scene_2");
+        var player = Game.Player.transform;
+        var follow = Game.Get<Camera2DFollow>("Main Camera");
+        Host.Touch(0, 400, 300);
+        Host.Frames(1);
+        Host.Move(0, 430, 300);
+        Host.Frames(2);
+        float x = player.position.x;
+        Host.Run(1);
+        Assert.Equal(2.6f, player.position.x - x, 1);
+        Assert.False(follow.playerOnLimit);
+        Host.Move(0, 470, 300);
+        Host.Frames(2);
+        x = player.position.x;
+        Host.Run(1);
+        Assert.Equal(4.8f, player.position.x - x, 1);
+        Host.Move(0, 330, 300);
+        Host.Frames(2);
+        x = player.position.x;
+        Host.Run(1);
+        Assert.Equal(-4.8f, player.position.x - x, 1);
+        Assert.True(player.localScale.x < 0);
+        Assert.Equal(-1.3f, follow.offset.x, 3);
+        Host.Up(0);
+        Host.Frames(2);
+        x = player.position.x;
+        Host.Run(1);
+        Assert.Equal(x, player.position.x, 3);
+    }
+
+    [Fact]
+    public void JumpLandsAliveAndLongFallKills()
+    {
+        Game.Start("Scene_2");
+        var player = Game.Player.transform;
+        var state = Game.Get<PlayerState>("Player");
+        Game.TapRight();
+        Host.Run(0.2f);
+        Assert.Equal(1f, player.position.y, 2);
+        Host.Run(0.3f);
+        Assert.True(player.position.y > 1.2f);
+        Host.Run(2.5f);
+        Assert.Equal(1f, player.position.y, 2);
+        Assert.False(state.playerDeath);
+        Assert.True(Game.Get<Animator>("Player").GetBool("ground"));
+
+        Game.Place(259, 1);
+        Game.TapRight();
+        Host.Run(3);
+        Assert.True(state.playerDeath);
+        Host.Run(2);
+        Assert.Equal("Scene_2", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.False(Game.Get<PlayerState>("Player").playerDeath);
+        Assert.Equal(0f, Game.Player.transform.position.x, 2);
+        Assert.True(ChartboostSDK.Chartboost.hasInterstitial(ChartboostSDK.CBLocation.HomeScreen));
+    }
+}
