@@ -354,14 +354,14 @@ public static class Scenes
         Target(plantObj, interaction, movement);
 
         // Frog
-        var frogObj = Make("Frog", 55, 0.3f, null, "Enemie");
+        var frogObj = Make("Frog", 55, 0.5f, null, "Enemie");
         Body(frogObj, 1, 20);
-        Box(frogObj, 0.6f, 0.6f);
+        Box(frogObj, 1, 1);
         var frogSound = frogObj.AddComponent<AudioSource>();
         var frog = frogObj.AddComponent<FrogController>();
         frog.anim = frogObj.AddComponent<Animator>();
         frog.playerColl = playerColl;
-        frog.impactColl = Box(Make("FrogImpact", 55, 0.3f, frogObj.transform), 0.7f, 0.7f, true);
+        frog.impactColl = Box(Make("FrogImpact", 55, 0.5f, frogObj.transform), 1.1f, 1.1f, true);
         frog.thrustY = 80;
         frog.jumpNum = 3;
         var croak = frogObj.AddComponent<FrogSound>();
@@ -370,9 +370,9 @@ public static class Scenes
         Target(frogObj, interaction, movement);
 
         // Insect
-        var insectObj = Make("Master_Insect", 65, 0.25f, null, "Enemie");
+        var insectObj = Make("Master_Insect", 65, 0.5f, null, "Enemie");
         Body(insectObj, 0.1f);
-        Box(insectObj, 0.5f, 0.5f);
+        Box(insectObj, 1, 1);
         insectObj.AddComponent<AudioSource>();
         var insect = insectObj.AddComponent<InsectController>();
         insect.speed = 1;
@@ -382,9 +382,9 @@ public static class Scenes
         insect.anim = insectObj.AddComponent<Animator>();
         insect.playerColl = playerColl;
         insect.playerArmColl = armColl;
-        insect.impactColl = Box(Make("InsectImpact", 65, 0.25f, insectObj.transform), 0.6f, 0.6f, true);
-        insect.startPos = Make("InsectStart", 65, 0.25f).transform;
-        insect.endPos = Make("InsectEnd", 70, 0.25f).transform;
+        insect.impactColl = Box(Make("InsectImpact", 65, 0.5f, insectObj.transform), 1.1f, 1.1f, true);
+        insect.startPos = Make("InsectStart", 65, 0.5f).transform;
+        insect.endPos = Make("InsectEnd", 70, 0.5f).transform;
         var buzz = insectObj.AddComponent<InsectSound>();
         buzz.insectController = insect;
         buzz.insectSound = Clips("Insect");
@@ -393,17 +393,17 @@ public static class Scenes
         Target(insectObj, interaction, movement);
 
         // Turtle
-        var turtleObj = Make("Turtle", 80, 0.4f, null, "Enemie");
+        var turtleObj = Make("Turtle", 80, 0.6f, null, "Enemie");
         Body(turtleObj);
-        Box(turtleObj, 1.2f, 0.8f);
-        Box(turtleObj, 1.4f, 1.0f, true);
+        Box(turtleObj, 1.6f, 1.2f);
+        Box(turtleObj, 1.8f, 1.4f, true);
         turtleObj.AddComponent<AudioSource>();
         turtleObj.AddComponent<Animator>();
         var turtle = turtleObj.AddComponent<TurtleController>();
         turtle.playerMovement = movement;
         turtle.speed = 1;
-        turtle.leftPos = Make("TurtleLeft", 80, 0.4f).transform;
-        turtle.rightPos = Make("TurtleRight", 86, 0.4f).transform;
+        turtle.leftPos = Make("TurtleLeft", 80, 0.6f).transform;
+        turtle.rightPos = Make("TurtleRight", 86, 0.6f).transform;
         turtle.sounds = Clips("Turtle");
         Target(turtleObj, interaction, movement);
 

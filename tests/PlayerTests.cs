@@ -65,3 +65,30 @@ public class PlayerTests
         Assert.True(ChartboostSDK.Chartboost.hasInterstitial(ChartboostSDK.CBLocation.HomeScreen));
     }
 }
+
+public class MoreTests
+{
+    [Fact]
+    public void WalkingOffALedgeReportsTheFallThenTheLanding()
+    {
+        Game.Start("Scene_2");
+        var movement = Game.Get<PlayerMovement>("Player");
+        var anim = Game.Get<Animator>("Player");
+        Game.Place(19, 2.5f);
+        Host.Touch(0, 400, 300);
+        Host.Frames(1);
+        Host.Move(0, 430, 300);
+        bool sawFall = false;
+        for (int i = 0; i < 100 && !sawFall; i++)
+        {
+            Host.Frames(1);
+            sawFall = !anim.GetBool("ground");
+        }
+        Assert.True(sawFall);
+        Host.Up(0);
+        Host.Run(1.5f);
+        Assert.Equal(1f, Game.Player.transform.position.y, 2);
+        Assert.True(anim.GetBool("ground"));
+        Assert.False(movement.notGroundedOnce);
+    }
+}
