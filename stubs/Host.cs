@@ -236,7 +236,7 @@ namespace StandIn
 
         internal static void Sleep(GameObject go)
         {
-            var asleep = new HashSet<GameObject>(go.transform.SelfAndDescendants().Where(g => g.activeSelf));
+            var asleep = new HashSet<GameObject>(go.transform.SelfAndDescendants().Where(g => g == go || g.activeSelf));
             foreach (GameObject g in asleep)
                 foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>().Where(m => m.awoken && m.enabled).ToList())
                     Call(mb, "OnDisable");

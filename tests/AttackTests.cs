@@ -76,6 +76,6 @@ public class AttackTests
 
         Shoot("Turtle", 76);
         Host.Run(8);
-        Assert.Equal(86f, Game.Obj("Turtle").transform.position.x, 0);
+        Assert.InRange(Game.Obj("Turtle").transform.position.x, 85.8f, 86.1f);
     }
 }
