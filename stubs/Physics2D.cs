@@ -174,16 +174,23 @@ namespace UnityEngine
             return t0 <= t1;
         }
 
+        static Dictionary<object, Rigidbody2D> joints = new Dictionary<object, Rigidbody2D>();
+
         static bool Joined(Rigidbody2D a, Rigidbody2D b) =>
-            a != null && b != null && (a.GetComponent<HingeJoint2D>()?.connectedBody == b || b.GetComponent<HingeJoint2D>()?.connectedBody == a);
+            !ReferenceEquals(a, null) && !ReferenceEquals(b, null) &&
+            (joints.TryGetValue(a, out var x) && ReferenceEquals(x, b) || joints.TryGetValue(b, out var y) && ReferenceEquals(y, a));
+
+        static bool Ignored(Collider2D a, Collider2D b) => ignored.Count > 0 && ignored.Contains((a, b));
 
         // One fixed step: gravity and motion, hinges, push-out of solids, then contact messages.
         internal static void Step(float dt)
         {
             var all = World.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToList();
             var bodies = all.OfType<Rigidbody2D>().ToList();
-            var colliders = all.OfType<Collider2D>().Where(c => c.Live).ToList();
-            var owner = colliders.ToDictionary(c => c, c => c.attachedRigidbody);
+            Collider2D[] cols = all.OfType<Collider2D>().Where(c => c.Live).ToArray();
+            Rigidbody2D[] owner = cols.Select(c => c.attachedRigidbody).ToArray();
+            joints = all.OfType<HingeJoint2D>().Where(h => h.connectedBody != null && h.GetComponent<Rigidbody2D>() != null)
+                .ToDictionary(h => (object)h.GetComponent<Rigidbody2D>(), h => h.connectedBody, ReferenceEqualityComparer.Instance);
 
             foreach (Rigidbody2D b in bodies)
             {
@@ -202,15 +209,17 @@ namespace UnityEngine
                 b.velocity -= n * Vector3.Dot(b.velocity, n);
             }
 
+            var box = cols.Select(c => c.Bounds()).ToArray();
             foreach (Rigidbody2D b in bodies)
             {
-                foreach (Collider2D c in colliders.Where(c => owner[c] == b && !c.isTrigger))
+                int[] own = Enumerable.Range(0, cols.Length).Where(i => ReferenceEquals(owner[i], b)).ToArray();
+                foreach (int i in own.Where(i => !cols[i].isTrigger))
                 {
-                    foreach (Collider2D o in colliders)
+                    for (int j = 0; j < cols.Length; j++)
                     {
-                        if (o.isTrigger || owner[o] == b || ignored.Contains((c, o)) || Joined(b, owner[o])) continue;
-                        var p = c.Bounds();
-                        var q = o.Bounds();
+                        if (cols[j].isTrigger || ReferenceEquals(owner[j], b) || Ignored(cols[i], cols[j]) || Joined(b, owner[j])) continue;
+                        var p = box[i];
+                        var q = box[j];
                         if (!Overlap(p, q)) continue;
                         float left = p.max.x - q.min.x, right = q.max.x - p.min.x, down = p.max.y - q.min.y, up = q.max.y - p.min.y;
                         float pen = Math.Min(Math.Min(left, right), Math.Min(down, up));
@@ -219,18 +228,20 @@ namespace UnityEngine
                         else if (pen == down) { b.position -= new Vector2(0, down); b.velocity.y = Math.Min(0, b.velocity.y); }
                         else if (pen == left) { b.position -= new Vector2(left, 0); b.velocity.x = Math.Min(0, b.velocity.x); }
                         else { b.position += new Vector2(right, 0); b.velocity.x = Math.Max(0, b.velocity.x); }
+                        foreach (int k in own) box[k] = cols[k].Bounds();
                     }
                 }
             }
 
-            var box = colliders.ToDictionary(c => c, c => c.Bounds());
             var now = new HashSet<(Collider2D, Collider2D)>();
-            foreach (Collider2D a in colliders.Where(c => owner[c] != null))
+            for (int i = 0; i < cols.Length; i++)
             {
-                foreach (Collider2D b in colliders)
+                if (owner[i] == null) continue;
+                for (int j = 0; j < cols.Length; j++)
                 {
-                    if (owner[a] == owner[b] || (owner[b] != null && b.id < a.id) || ignored.Contains((a, b)) || Joined(owner[a], owner[b])) continue;
-                    if (Overlap(box[a], box[b], skin)) now.Add(a.id < b.id ? (a, b) : (b, a));
+                    if (ReferenceEquals(owner[i], owner[j]) || (owner[j] != null && j < i) || !Overlap(box[i], box[j], skin)) continue;
+                    if (Ignored(cols[i], cols[j]) || Joined(owner[i], owner[j])) continue;
+                    now.Add(cols[i].id < cols[j].id ? (cols[i], cols[j]) : (cols[j], cols[i]));
                 }
             }
             var before = touching;
