@@ -252,7 +252,7 @@ public static class Scenes
         death.isTrigger = true;
         var groundState = Make("GroundState", 0, 0, player.transform).transform;
         var spawn = Make("SpawnPosition", 0.9f, 1.5f, player.transform).transform;
-        var dragPos = Make("DragPos", -1.4f, 3.0f, player.transform).transform;
+        var dragPos = Make("DragPos", -2, 3, player.transform).transform;
         var jumpDust = Particles("JumpDust");
         movement.enabled = !first;
         movement.groundState = groundState;

@@ -130,12 +130,12 @@ public class ObjectMovil : MonoBehaviour
 	IEnumerator DragObject()
 	{
 		//Turning player to drag safe side
-		if (playerPos.position.x < this.transform.position.x && playerMovement.facingRight == false)
+		if (playerPos.position.x < this.transform.position.x && playerMovement.facingRight == true)
 		{
 			// The player is turned to face away from the object before the drag begins.
 			playerMovement.Flip();
 		}
-		else if(playerPos.position.x > this.transform.position.x && playerMovement.facingRight == true)
+		else if(playerPos.position.x > this.transform.position.x && playerMovement.facingRight == false)
 		{
 			playerMovement.Flip();
 		}

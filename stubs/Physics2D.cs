@@ -1,7 +1,8 @@
 // Stand-in of the game engine's 2D physics (UnityEngine): bodies with gravity, hinges, axis-aligned
 // box contacts with push-out, trigger and collision messages, and the queries that scripts call.
 // Every collider counts as the axis-aligned box around its shape. A body pushed up out of a solid
-// also loses its sideways velocity, the plain friction that lets a body come to rest.
+// also loses its sideways velocity, the plain friction that lets a body come to rest; a body that
+// rests on another is not pushed down by it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -223,7 +224,7 @@ namespace UnityEngine
                         if (!Overlap(p, q)) continue;
                         float left = p.max.x - q.min.x, right = q.max.x - p.min.x, down = p.max.y - q.min.y, up = q.max.y - p.min.y;
                         float pen = Math.Min(Math.Min(left, right), Math.Min(down, up));
-                        if (pen <= 0f) continue;
+                        if (pen <= 0f || (pen == down && owner[j] != null)) continue;
                         if (pen == up) { b.position += new Vector2(0, up); b.velocity = new Vector2(0, Math.Max(0, b.velocity.y)); }
                         else if (pen == down) { b.position -= new Vector2(0, down); b.velocity.y = Math.Min(0, b.velocity.y); }
                         else if (pen == left) { b.position -= new Vector2(left, 0); b.velocity.x = Math.Min(0, b.velocity.x); }
