@@ -40,7 +40,7 @@ public static class Program
     public static void Click(string name)
     {
         Button button = GameObject.Find(name)?.GetComponent<Button>();
-        if (button != null && button.isActiveAndEnabled) button.onClick.Invoke();
+        if (button != null && button.enabled) button.onClick.Invoke();
         else Console.WriteLine("no button to click: " + name);
     }
 

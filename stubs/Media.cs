@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float orthographicSize = 5f;
+        internal float orthographicSize = 5f;
 
         public static Camera main =>
             World.Live().Where(g => g.activeInHierarchy && g.CompareTag("MainCamera"))
@@ -112,8 +112,8 @@ namespace UnityEngine
 
     public class Gradient
     {
-        public GradientColorKey[] colorKeys { get; private set; } = new GradientColorKey[0];
-        public GradientAlphaKey[] alphaKeys { get; private set; } = new GradientAlphaKey[0];
+        GradientColorKey[] colorKeys;
+        GradientAlphaKey[] alphaKeys;
 
         public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
         {
@@ -136,13 +136,13 @@ namespace UnityEngine
         public struct ColorOverLifetimeModule
         {
             internal ParticleSystem system;
-            public bool enabled { get => system.colorEnabled; set => system.colorEnabled = value; }
-            public MinMaxGradient color { get => system.colorValue; set => system.colorValue = value; }
+            public bool enabled { set => system.colorEnabled = value; }
+            public MinMaxGradient color { set => system.colorValue = value; }
         }
 
         public struct MinMaxGradient
         {
-            public Gradient gradient;
+            internal Gradient gradient;
             public static implicit operator MinMaxGradient(Gradient g) => new MinMaxGradient { gradient = g };
         }
     }

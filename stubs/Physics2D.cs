@@ -15,7 +15,7 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        public int value;
+        internal int value;
         public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
         public static int NameToLayer(string name) => name == "Ground" ? 8 : name == "Player" ? 9 : name == "Default" ? 0 : -1;
@@ -48,7 +48,7 @@ namespace UnityEngine
         public bool isTrigger;
         public Vector2 offset;
 
-        public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
+        internal Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
 
         internal abstract (Vector2 min, Vector2 max) Shape();
 
@@ -92,7 +92,7 @@ namespace UnityEngine
 
     public class PolygonCollider2D : Collider2D
     {
-        public Vector2[] points = { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, 0.5f) };
+        internal Vector2[] points = { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, 0.5f) };
         internal override (Vector2, Vector2) Shape() =>
             (new Vector2(points.Min(p => p.x), points.Min(p => p.y)), new Vector2(points.Max(p => p.x), points.Max(p => p.y)));
     }
@@ -106,7 +106,7 @@ namespace UnityEngine
 
     public struct RaycastHit2D
     {
-        public Collider2D collider;
+        internal Collider2D collider;
         public static implicit operator bool(RaycastHit2D h) => h.collider != null;
     }
 

@@ -33,9 +33,8 @@ public static class Game
 
     public static Vector2 Screen(Vector3 world)
     {
-        Camera cam = Camera.main;
-        float halfH = cam.orthographicSize, halfW = halfH * UnityEngine.Screen.width / UnityEngine.Screen.height;
-        Vector3 c = cam.transform.position;
+        const float halfH = 5, halfW = halfH * 16 / 9;
+        Vector3 c = Camera.main.transform.position;
         return new Vector2((world.x - c.x) / halfW * 960 + 960, (world.y - c.y) / halfH * 540 + 540);
     }
 

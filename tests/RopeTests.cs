@@ -16,7 +16,7 @@ public class RopeTests
         for (int i = 0; i < 100 && !rope.onRope; i++) Host.Frames(1);
         Assert.True(rope.onRope);
         Transform link = Game.Player.transform.parent;
-        Assert.Equal("rope2D", link.tag);
+        Assert.Equal("rope2D", link.gameObject.tag);
         Assert.False(movement.enabled);
         Assert.True(Game.Get<ParticleSystem>("RopeLeaves").isPlaying);
         Host.Run(1.2f);

@@ -91,13 +91,12 @@ public class SceneTests
     public void ObjectGroupsSwapOnEachContact()
     {
         Game.Start("Scene_2");
-        var forest = Game.Obj("ForestObjects");
         Game.Place(195, 1);
-        Assert.False(forest.activeSelf);
+        Assert.Null(GameObject.Find("ForestObjects"));
         Assert.NotNull(GameObject.Find("CaveObjects"));
         Game.Place(190, 1);
         Game.Place(195, 1);
-        Assert.True(forest.activeSelf);
+        Assert.NotNull(GameObject.Find("ForestObjects"));
         Assert.Null(GameObject.Find("CaveObjects"));
         Assert.Equal(2, Game.Get<SceneHandler>("SceneHandler").contactOnSceneObjectState);
 
