@@ -183,33 +183,16 @@ public static class Scenes
         return go;
     }
 
-    static GameObject PlayerProjectilePrefab()
+    // A projectile body with its flight particle (with a trail) and its impact effect, all prefabs.
+    static GameObject Projectile(string name, float gravityScale, float radius, out GameObject particle, out GameObject impact)
     {
-        var go = Make("PlayerProjectile");
-        Body(go, 0);
-        go.AddComponent<CircleCollider2D>().radius = 0.2f;
-        var projectile = go.AddComponent<PlayerProjectile>();
-        projectile.projectileParticle = ParticlePrefab("ProjectileParticle");
-        projectile.projectileParticle.AddComponent<MagicRotation>().rotateVector = new Vector3(0, 0, 360);
-        projectile.trailParticles = new[] { projectile.projectileParticle.transform.GetChild(0).gameObject };
-        projectile.impactParticle = ImpactPrefab("ImpactParticle");
-        Host.Prefab(projectile.projectileParticle);
-        Host.Prefab(projectile.impactParticle);
-        Host.Prefab(go);
-        return go;
-    }
-
-    static GameObject PlantProjectilePrefab()
-    {
-        var go = Make("PlantProjectile");
-        Body(go, 1);
-        go.AddComponent<CircleCollider2D>().radius = 0.15f;
-        var projectile = go.AddComponent<PlantProjectile>();
-        projectile.projectileParticle = ParticlePrefab("PlantProjectileParticle");
-        projectile.trailParticles = new[] { projectile.projectileParticle.transform.GetChild(0).gameObject };
-        projectile.impactParticle = ImpactPrefab("PlantImpactParticle");
-        Host.Prefab(projectile.projectileParticle);
-        Host.Prefab(projectile.impactParticle);
+        var go = Make(name);
+        Body(go, gravityScale);
+        go.AddComponent<CircleCollider2D>().radius = radius;
+        particle = ParticlePrefab(name + "Particle");
+        impact = ImpactPrefab(name + "Impact");
+        Host.Prefab(particle);
+        Host.Prefab(impact);
         Host.Prefab(go);
         return go;
     }
@@ -278,7 +261,12 @@ public static class Scenes
         rope.enableRopeIns = true;
         drag.playerAnim = playerAnim;
         interaction.anim = playerAnim;
-        interaction.projectile = PlayerProjectilePrefab();
+        interaction.projectile = Projectile("PlayerProjectile", 0, 0.2f, out GameObject particle, out GameObject impact);
+        var shot = interaction.projectile.AddComponent<PlayerProjectile>();
+        shot.projectileParticle = particle;
+        shot.trailParticles = new[] { particle.transform.GetChild(0).gameObject };
+        shot.impactParticle = impact;
+        particle.AddComponent<MagicRotation>().rotateVector = new Vector3(0, 0, 360);
         interaction.spawnPosition = spawn;
 
         // Cameras and UI
@@ -346,7 +334,11 @@ public static class Scenes
         var plant = plantObj.AddComponent<PlantController>();
         plant.isFacingLeft = true;
         plant.player = player.transform;
-        plant.projectile = PlantProjectilePrefab();
+        plant.projectile = Projectile("PlantProjectile", 1, 0.15f, out particle, out impact);
+        var poo = plant.projectile.AddComponent<PlantProjectile>();
+        poo.projectileParticle = particle;
+        poo.trailParticles = new[] { particle.transform.GetChild(0).gameObject };
+        poo.impactParticle = impact;
         plant.muzzleParticle = EffectPrefab("MuzzleParticle");
         plant.spawnPosition = Make("PlantSpawn", 39.6f, 0.3f, plantObj.transform).transform;
         plant.startSight = Make("StartSight", 39.4f, 1, plantObj.transform).transform;

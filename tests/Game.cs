@@ -47,6 +47,14 @@ public static class Game
         Host.Frames(1);
     }
 
+    // The movement finger (id 0) down on the left half, then moved dx pixels.
+    public static void Swipe(float dx)
+    {
+        Host.Touch(0, 400, 300);
+        Host.Frames(1);
+        Host.Move(0, 400 + dx, 300);
+    }
+
     public static void TapRight()
     {
         Host.Touch(5, 1500, 500);

@@ -106,17 +106,13 @@ public class ObjectTests
     {
         Game.Start("Scene_2");
         Game.Place(227, 1);
-        Host.Touch(0, 400, 300);
-        Host.Frames(1);
-        Host.Move(0, 470, 300);
+        Game.Swipe(70);
         Host.Run(2);
         float x = Game.Player.transform.position.x;
         Assert.InRange(x, 229, 230.5f);
         Host.Up(0);
         Host.Frames(1);
-        Host.Touch(0, 400, 300);
-        Host.Frames(1);
-        Host.Move(0, 470, 300);
+        Game.Swipe(70);
         Host.Run(1);
         Assert.Equal(x, Game.Player.transform.position.x, 0);
         Assert.Equal(0f, Game.Get<PlayerMovement>("Player").swipeValueHor);

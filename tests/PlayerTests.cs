@@ -11,9 +11,7 @@ public class PlayerTests
         Game.Start("Scene_2");
         var player = Game.Player.transform;
         var follow = Game.Get<Camera2DFollow>("Main Camera");
-        Host.Touch(0, 400, 300);
-        Host.Frames(1);
-        Host.Move(0, 430, 300);
+        Game.Swipe(30);
         Host.Frames(2);
         float x = player.position.x;
         Host.Run(1);
@@ -75,9 +73,7 @@ public class MoreTests
         var movement = Game.Get<PlayerMovement>("Player");
         var anim = Game.Get<Animator>("Player");
         Game.Place(19, 2.5f);
-        Host.Touch(0, 400, 300);
-        Host.Frames(1);
-        Host.Move(0, 430, 300);
+        Game.Swipe(30);
         bool sawFall = false;
         for (int i = 0; i < 100 && !sawFall; i++)
         {

@@ -49,9 +49,7 @@ public class SceneryTests
         Game.Start("Scene_2");
         var tree = Game.Get<Animator>("Tree");
         Game.Place(243, 1);
-        Host.Touch(0, 400, 300);
-        Host.Frames(1);
-        Host.Move(0, 470, 300);
+        Game.Swipe(70);
         Host.Frames(2);
         Assert.True(tree.GetBool("awake"));
         Host.Run(1);
@@ -91,7 +89,7 @@ public class SceneryTests
         Game.Place(22, 1);
         Game.Tap(1, Game.Obj("Target").transform.position);
         Host.Run(0.6f);
-        var particle = GameObject.Find("ProjectileParticle(Clone)").transform;
+        var particle = GameObject.Find("PlayerProjectileParticle(Clone)").transform;
         Quaternion before = particle.rotation;
         Host.Frames(5);
         Assert.NotEqual(before, particle.rotation);
@@ -99,8 +97,8 @@ public class SceneryTests
         Game.Start("Scene_2");
         Game.Place(35, 1);
         Game.Tap(1, new Vector3(40, 0.3f, 0));
-        for (int i = 0; i < 100 && GameObject.Find("ImpactParticle(Clone)") == null; i++) Host.Frames(1);
-        var light = GameObject.Find("ImpactParticle(Clone)").GetComponent<Light>();
+        for (int i = 0; i < 100 && GameObject.Find("PlayerProjectileImpact(Clone)") == null; i++) Host.Frames(1);
+        var light = GameObject.Find("PlayerProjectileImpact(Clone)").GetComponent<Light>();
         Host.Frames(5);
         Assert.True(light.intensity < 1 && light.intensity > 0);
         Host.Run(0.2f);
