@@ -62,10 +62,7 @@ public class PlayerTests
         Assert.Equal(0f, Game.Player.transform.position.x, 2);
         Assert.True(ChartboostSDK.Chartboost.hasInterstitial(ChartboostSDK.CBLocation.HomeScreen));
     }
-}
 
-public class MoreTests
-{
     [Fact]
     public void WalkingOffALedgeReportsTheFallThenTheLanding()
     {
