@@ -53,8 +53,11 @@ public class PlayerTests
         Assert.True(Game.Get<Animator>("Player").GetBool("ground"));
 
         Game.Place(259, 1);
+        Assert.True(state.playerOnCliffHigh);
         Game.TapRight();
-        Host.Run(3);
+        Host.Run(0.6f);
+        Assert.Equal(2.2f - 5.1f, Game.Get<Camera2DFollow>("Main Camera").offset.y, 3);
+        Host.Run(2.4f);
         Assert.True(state.playerDeath);
         Host.Run(2);
         Assert.Equal("Scene_2", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
@@ -83,5 +86,22 @@ public class PlayerTests
         Assert.Equal(1f, Game.Player.transform.position.y, 2);
         Assert.True(anim.GetBool("ground"));
         Assert.False(movement.notGroundedOnce);
+    }
+
+    [Fact]
+    public void DeathDropsTheDraggedObjectAndFailsTheSceneOnce()
+    {
+        Game.Start("Scene_2");
+        Game.Place(111, 1);
+        Game.Tap(1, Game.Obj("MO Trunk").transform.position);
+        Host.Run(0.6f);
+        var state = Game.Get<PlayerState>("Player");
+        state.PlayerIsDeath();
+        state.PlayerIsDeath();
+        Assert.False(Game.Get<PlayerDrag>("Player").isDragging);
+        Assert.False(Game.Get<PlayerMovement>("Player").enabled);
+        Host.Run(2.1f);
+        Assert.False(Game.Get<PlayerState>("Player").playerDeath);
+        Assert.True(ChartboostSDK.Chartboost.hasInterstitial(ChartboostSDK.CBLocation.HomeScreen));
     }
 }
