@@ -78,14 +78,15 @@ public static class Scenes
         return go;
     }
 
-    static void Music(string name, bool keep)
+    static void MusicMenu()
     {
+        const string name = "MusicMenu";
         var go = Make(name);
         var music = go.AddComponent<AudioSource>();
         music.playOnAwake = true;
         music.loop = true;
         music.clip = Clip(name);
-        if (keep) go.AddComponent<MenuMusic>();
+        go.AddComponent<MenuMusic>();
     }
 
     static Camera MainCamera(float x, float y)
@@ -114,7 +115,7 @@ public static class Scenes
 
     static void MainMenu()
     {
-        Music("MusicMenu", true);
+        MusicMenu();
         var menu = Make("MenuController").AddComponent<MenuController>();
         menu.isMainScene = true;
         var panel = Make("PanelButtons");
@@ -134,7 +135,7 @@ public static class Scenes
 
     static void SceneMenu()
     {
-        Music("MusicMenu", true);
+        MusicMenu();
         var menu = Make("MenuController").AddComponent<MenuController>();
         menu.isMenuScene = true;
         menu.enabledButton = new Color32(255, 255, 255, 255);

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Projectile that lives at most 2 s. On its first collision it plays an impact effect, puts a
-/// plant, frog or insect to sleep, wakes the turtle or knocks a rock down, then keeps its trails alive briefly after
+/// plant, frog or insect to sleep or knocks a rock down, then keeps its trails alive briefly after
 /// it is destroyed.
 /// </summary>
 public class PlayerProjectile : MonoBehaviour
