@@ -92,7 +92,6 @@ namespace StandIn
 
         internal static void SetFinger(int id, Vector2 position, TouchPhase phase)
         {
-            fingers.RemoveAll(f => f.fingerId == id && phase == TouchPhase.Began);
             int i = fingers.FindIndex(f => f.fingerId == id);
             var t = new Touch { fingerId = id, position = position, phase = phase };
             if (i < 0) fingers.Add(t); else fingers[i] = t;
@@ -280,7 +279,7 @@ namespace StandIn
         static GameObject CopyTree(GameObject source, Transform parent)
         {
             var go = new GameObject(source.name) { tag = source.tag, layer = source.layer };
-            go.activeSelfValue = source.activeSelf;
+            go.activeSelf = source.activeSelf;
             go.transform.SetParent(parent);
             go.transform.CopyLocal(source.transform);
             foreach (Component c in source.components.Where(c => !(c is Transform)))
