@@ -156,7 +156,7 @@ namespace UnityEngine
     {
         Material materialValue;
         public bool enabled = true;
-        public Material material { get => materialValue ??= new Material(); set => materialValue = value; }
+        public Material material => materialValue ??= new Material();
 
         internal override void Cloned() => materialValue = null;
     }
