@@ -2,7 +2,7 @@
 // box contacts with push-out, trigger and collision messages, and the queries that scripts call.
 // Every collider counts as the axis-aligned box around its shape. A body pushed up out of a solid
 // also loses its sideways velocity, the plain friction that lets a body come to rest; a body that
-// rests on another is not pushed down by it.
+// rests on another is not pushed down by it; bodies joined by a hinge do not collide.
 using System;
 using System.Collections.Generic;
 using System.Linq;
