@@ -27,6 +27,8 @@ public static class Scenes
             int sceneNum = n;
             Host.Register("Scene_" + n, () => Level(sceneNum));
         }
+        // Script execution order: a lever takes its touch before the player's jump.
+        Host.Order(typeof(LeaverController), -1);
     }
 
     // ---------------------------------------------------------------- helpers
@@ -432,13 +434,13 @@ public static class Scenes
         MovableObject("MO Rock", 132, 0.8f, 0.8f, movement, drag, state, dragPos);
 
         // Platforms
-        var gravityPlatform = Make("GravityPlatform", 145, 0.25f);
+        var gravityPlatform = Make("GravityPlatform", 145, 0.25f, null, null, GroundLayer);
         Body(gravityPlatform);
         Box(gravityPlatform, 2, 0.5f);
         Box(gravityPlatform, 2, 0.8f, true, 0.3f);
         gravityPlatform.AddComponent<PlatformController>().gravityPlatform = true;
         Box(Make("Water2", 152, 0.25f, null, "Water"), 4, 0.5f, true);
-        var waterPlatformObj = Make("WaterPlatform", 152, 2);
+        var waterPlatformObj = Make("WaterPlatform", 152, 2, null, null, GroundLayer);
         Body(waterPlatformObj);
         Box(waterPlatformObj, 2, 0.5f);
         Box(waterPlatformObj, 2, 0.8f, true, 0.3f);
@@ -451,7 +453,7 @@ public static class Scenes
         MovingPlatform("MovingPlatformV", 168, 1, false);
 
         // Elevator and levers
-        var elevatorObj = Make("Elevator", 185, 0.25f);
+        var elevatorObj = Make("Elevator", 185, 0.25f, null, null, GroundLayer);
         Box(elevatorObj, 3, 0.5f);
         Box(elevatorObj, 3, 0.8f, true, 0.3f);
         elevatorObj.AddComponent<AudioSource>();
@@ -575,7 +577,7 @@ public static class Scenes
 
     static void MovingPlatform(string name, float x, float y, bool horizontal)
     {
-        var go = Make(name, x, y);
+        var go = Make(name, x, y, null, null, GroundLayer);
         Box(go, 2, 0.3f);
         Box(go, 2, 0.6f, true, 0.3f);
         var platform = go.AddComponent<PlatformController>();

@@ -1,5 +1,6 @@
 // Stand-in of the game engine's player loop, and the host's own calls (not engine API) that let a
-// program drive it: reset, register scene builders, load a scene, run frames, set touches.
+// program drive it: reset, register scene builders and the script order, load a scene, run frames,
+// set touches.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,6 +18,9 @@ namespace StandIn
         public static void Reset() => World.Reset();
 
         public static void Register(string sceneName, Action build) => World.builders[sceneName] = build;
+
+        // The project's script execution order: scripts of a lower order run first in each pass.
+        public static void Order(Type script, int order) => World.order[script] = order;
 
         public static void Load(string sceneName) => World.Load(sceneName);
 
@@ -58,6 +62,7 @@ namespace StandIn
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
+        internal static readonly Dictionary<Type, int> order = new Dictionary<Type, int>();
         internal static readonly List<Touch> fingers = new List<Touch>();
         internal static List<Touch> touches = new List<Touch>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -74,6 +79,7 @@ namespace StandIn
             foreach (GameObject g in Live()) DestroyNow(g);
             objects.Clear();
             builders.Clear();
+            order.Clear();
             fingers.Clear();
             touches.Clear();
             coroutines.Clear();
@@ -154,19 +160,19 @@ namespace StandIn
 
         static void Each(string message)
         {
-            foreach (GameObject g in Live())
+            var scripts = Live().SelectMany(g => g.components.OfType<MonoBehaviour>())
+                .OrderBy(mb => order.TryGetValue(mb.GetType(), out int o) ? o : 0).ToList();
+            foreach (MonoBehaviour mb in scripts)
             {
-                foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>().ToList())
+                GameObject g = mb.gameObject;
+                if (!mb.awoken || !mb.enabled || mb.destroyed || !g.activeInHierarchy) continue;
+                if (!mb.started)
                 {
-                    if (!mb.awoken || !mb.enabled || mb.destroyed || !g.activeInHierarchy) continue;
-                    if (!mb.started)
-                    {
-                        mb.started = true;
-                        Call(mb, "Start");
-                        if (!mb.enabled || mb.destroyed || !g.activeInHierarchy) continue;
-                    }
-                    Call(mb, message);
+                    mb.started = true;
+                    Call(mb, "Start");
+                    if (!mb.enabled || mb.destroyed || !g.activeInHierarchy) continue;
                 }
+                Call(mb, message);
             }
         }
 

@@ -70,8 +70,16 @@ public class ObjectTests
 
         var vertical = Game.Obj("MovingPlatformV").transform;
         float y0 = vertical.position.y;
+        Game.Place(168, y0 + 1.2f);
         Host.Run(1);
         Assert.True(vertical.position.y > y0);
+        Assert.True(Game.Get<PlayerMovement>("Player").isGrounded);
+        Game.Swipe(70);
+        Host.Run(1);
+        Host.Up(0);
+        Host.Run(1);
+        Assert.Null(Game.Player.transform.parent);
+        Assert.True(Game.Player.transform.position.x > 170);
 
         var gravity = Game.Get<Rigidbody2D>("GravityPlatform");
         Game.Place(145, 1.6f);
@@ -86,17 +94,21 @@ public class ObjectTests
     {
         Game.Start("Scene_2");
         var elevator = Game.Obj("Elevator").transform;
+        var movement = Game.Get<PlayerMovement>("Player");
+        Game.Place(178, 1);
+        Game.Tap(1, Game.Obj("Leaver0").transform.position);
+        Assert.False(movement.oneJumpRun);
+        Assert.True(Game.Get<Animator>("Leaver0").GetCurrentAnimatorStateInfo(0).IsName("LeaverOn"));
         Game.Place(185, 1.6f);
         Host.Run(0.5f);
         Assert.Same(elevator, Game.Player.transform.parent);
-        Game.Tap(1, Game.Obj("Leaver0").transform.position);
-        Assert.True(Game.Get<Animator>("Leaver0").GetCurrentAnimatorStateInfo(0).IsName("LeaverOn"));
-        Host.Run(1.4f);
         Assert.Equal(0.25f, elevator.position.y, 2);
         Host.Run(6);
         Assert.True(elevator.position.y >= 4.9f);
         Assert.True(Game.Player.transform.position.y > 5);
+        Assert.True(movement.isGrounded);
         Game.Tap(1, Game.Obj("Leaver1").transform.position);
+        Assert.False(movement.oneJumpRun);
         Host.Run(8);
         Assert.True(elevator.position.y <= 0.35f);
     }
