@@ -13,7 +13,7 @@ using UnityStandardAssets.ImageEffects;
 /// </summary>
 public static class Scenes
 {
-    public const int GroundLayer = 8, PlayerLayer = 9;
+    public const int GroundLayer = 8, PlayerLayer = 9, FeetLayer = 10;
 
     public static void Register()
     {
@@ -29,6 +29,8 @@ public static class Scenes
         }
         // Script execution order: a lever takes its touch before the player's jump.
         Host.Order(typeof(LeaverController), -1);
+        // Layer settings: a creature's feet stand on the ground but never meet the player.
+        Physics2D.IgnoreLayerCollision(FeetLayer, PlayerLayer);
     }
 
     // ---------------------------------------------------------------- helpers
@@ -89,6 +91,13 @@ public static class Scenes
         music.loop = true;
         music.clip = Clip(name);
         go.AddComponent<MenuMusic>();
+    }
+
+    // The solid box at a creature's feet that keeps it on its ground while its detector sleeps.
+    static void Feet(GameObject creature)
+    {
+        Vector3 p = creature.transform.position;
+        Box(Make(creature.name + "Feet", p.x, p.y, creature.transform, null, FeetLayer), 0.8f, 0.2f, false, -0.4f);
     }
 
     static Camera MainCamera(float x, float y)
@@ -331,8 +340,10 @@ public static class Scenes
         Target(Box(Make("Target", 26, 2), 1, 1, true).gameObject, interaction, movement);
 
         // Plant
+        // Faces left by its scale; its solid box is the stem, behind both spawn points.
         var plantObj = Make("Plant", 40, 0.75f, null, "PlantEnemie");
-        Box(plantObj, 1, 1.5f);
+        plantObj.transform.localScale = new Vector3(-1, 1, 1);
+        Box(plantObj, 0.4f, 1.5f).offset = new Vector2(-0.6f, 0);
         plantObj.AddComponent<Animator>();
         var plant = plantObj.AddComponent<PlantController>();
         plant.isFacingLeft = true;
@@ -352,6 +363,7 @@ public static class Scenes
         var frogObj = Make("Frog", 55, 0.5f, null, "Enemie");
         Body(frogObj, 1, 20);
         Box(frogObj, 1, 1);
+        Feet(frogObj);
         var frogSound = frogObj.AddComponent<AudioSource>();
         var frog = frogObj.AddComponent<FrogController>();
         frog.anim = frogObj.AddComponent<Animator>();
@@ -368,6 +380,7 @@ public static class Scenes
         var insectObj = Make("Master_Insect", 65, 0.5f, null, "Enemie");
         Body(insectObj, 0.1f);
         Box(insectObj, 1, 1);
+        Feet(insectObj);
         insectObj.AddComponent<AudioSource>();
         var insect = insectObj.AddComponent<InsectController>();
         insect.speed = 1;
@@ -385,6 +398,9 @@ public static class Scenes
         buzz.insectSound = Clips("Insect");
         Host.AttachState(insect.anim, "fly", new InsectAnimBehavior { sound = Clip("InsectFly") });
         Host.AttachState(insect.anim, "Run", new InsectAnimBehavior { sound = Clip("InsectRun"), isRunning = true });
+        Host.Transition(insect.anim, "", "grounded", "Run");
+        Host.Transition(insect.anim, "fly", "grounded", "Run");
+        Host.Transition(insect.anim, "sleep", "wakeUp", "Run");
         Target(insectObj, interaction, movement);
 
         // Turtle

@@ -56,6 +56,10 @@ namespace StandIn
             if (!animator.behaviours.TryGetValue(state, out var list)) animator.behaviours[state] = list = new List<StateMachineBehaviour>();
             list.Add(behaviour);
         }
+
+        // A transition of an animator controller: in state from, the bool turning true enters state to.
+        public static void Transition(Animator animator, string from, string parameter, string to) =>
+            animator.transitions.Add((from, parameter, to));
     }
 
     internal static class World
@@ -86,7 +90,7 @@ namespace StandIn
             destroys.Clear();
             PlayerPrefs.ints.Clear();
             ChartboostSDK.Chartboost.cached.Clear();
-            Physics2D.Reset();
+            Physics2D.Reset(true);
             UnityEngine.Random.InitState(0);
             sceneName = "";
             pendingScene = null;

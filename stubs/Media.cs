@@ -40,8 +40,15 @@ namespace UnityEngine
         Dictionary<string, bool> bools = new Dictionary<string, bool>();
         string state = "";
         internal Dictionary<string, List<StateMachineBehaviour>> behaviours = new Dictionary<string, List<StateMachineBehaviour>>();
+        internal List<(string from, string parameter, string to)> transitions = new List<(string, string, string)>();
 
-        public void SetBool(string name, bool value) => bools[name] = value;
+        public void SetBool(string name, bool value)
+        {
+            bool turnedTrue = value && !GetBool(name);
+            bools[name] = value;
+            foreach (var t in transitions)
+                if (turnedTrue && t.parameter == name && t.from == state) { Play(t.to); break; }
+        }
         public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
         public void SetFloat(string name, float value) => floats[name] = value;
         public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;

@@ -2,7 +2,8 @@
 // box contacts with push-out, trigger and collision messages, and the queries that scripts call.
 // Every collider counts as the axis-aligned box around its shape. A body pushed up out of a solid
 // also loses its sideways velocity, the plain friction that lets a body come to rest; a body that
-// rests on another is not pushed down by it; bodies joined by a hinge do not collide.
+// rests on another is not pushed down by it; bodies joined by a hinge do not collide. Pairs of
+// layers set by IgnoreLayerCollision (the project's layer settings) never meet.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -116,11 +117,20 @@ namespace UnityEngine
         const float skin = 0.01f;
         static readonly HashSet<(Collider2D, Collider2D)> ignored = new HashSet<(Collider2D, Collider2D)>();
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+        static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
 
-        internal static void Reset()
+        // A scene load keeps the layer settings; a fresh state drops them too.
+        internal static void Reset(bool layerSettings = false)
         {
             ignored.Clear();
             touching.Clear();
+            if (layerSettings) ignoredLayers.Clear();
+        }
+
+        public static void IgnoreLayerCollision(int layer1, int layer2)
+        {
+            ignoredLayers.Add((layer1, layer2));
+            ignoredLayers.Add((layer2, layer1));
         }
 
         public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignore = true)
@@ -181,7 +191,8 @@ namespace UnityEngine
             !ReferenceEquals(a, null) && !ReferenceEquals(b, null) &&
             (joints.TryGetValue(a, out var x) && ReferenceEquals(x, b) || joints.TryGetValue(b, out var y) && ReferenceEquals(y, a));
 
-        static bool Ignored(Collider2D a, Collider2D b) => ignored.Count > 0 && ignored.Contains((a, b));
+        static bool Ignored(Collider2D a, Collider2D b) => ignored.Count > 0 && ignored.Contains((a, b)) ||
+            ignoredLayers.Count > 0 && ignoredLayers.Contains((a.gameObject.layer, b.gameObject.layer));
 
         // One fixed step: gravity and motion, hinges, push-out of solids, then contact messages.
         internal static void Step(float dt)

@@ -40,19 +40,19 @@ public class AttackTests
         Assert.True(Game.Player.transform.localScale.x < 0);
     }
 
-    static void Shoot(string target, float playerX, float tapY = 0.1f)
+    static void Shoot(string target, float playerX, float tapY = 0.1f, float tapDx = 0)
     {
         Game.Start("Scene_2");
         Game.Place(playerX, 1);
         Vector3 low = Game.Obj(target).transform.position;
-        Game.Tap(1, new Vector3(low.x, tapY, 0));
+        Game.Tap(1, new Vector3(low.x + tapDx, tapY, 0));
         Host.Run(1);
     }
 
     [Fact]
     public void ProjectileHits()
     {
-        Shoot("Plant", 35, 0.3f);
+        Shoot("Plant", 35, 0.75f, 0.6f);
         Assert.True(Game.Get<Animator>("Plant").GetCurrentAnimatorStateInfo(0).IsName("sleep"));
         Host.Run(4);
         Assert.True(Game.Get<Animator>("Plant").GetCurrentAnimatorStateInfo(0).IsName("wakeUp"));

@@ -19,9 +19,10 @@ public class CreatureTests
     public void PlantUsesTheLowAttackWithinFour()
     {
         Game.Start("Scene_2");
-        Game.Place(37, 1);
-        Host.Run(3.5f);
+        Game.Place(37.5f, 1);
+        Host.Run(4);
         Assert.Equal(new Vector3(0.4f, -0.48f, 0.2f), Game.Obj("PlantSpawn").transform.localPosition);
+        Assert.True(Game.Get<PlayerState>("Player").playerDeath);
     }
 
     [Fact]
@@ -42,10 +43,20 @@ public class CreatureTests
         var sound = Game.Get<AudioSource>("Frog");
         controller.SleepFrog();
         sound.Stop();
-        Host.Run(4.5f);
+        Game.Place(frog.position.x - 1.5f, 1);
+        Game.Swipe(70);
+        Host.Run(1);
+        Host.Up(0);
+        Assert.True(Game.Player.transform.position.x > frog.position.x + 1);
+        Host.Run(3.5f);
         Assert.False(sound.isPlaying);
+        Assert.Equal(0.5f, frog.position.y, 1);
         Host.Run(6);
         Assert.True(sound.isPlaying);
+        float woke = frog.position.x;
+        Host.Run(4);
+        Assert.NotEqual(woke, frog.position.x);
+        Assert.Equal(0.5f, frog.position.y, 1);
     }
 
     [Fact]
@@ -71,18 +82,30 @@ public class CreatureTests
         Random.InitState(3);
         var insect = Game.Obj("Master_Insect").transform;
         var audio = Game.Get<AudioSource>("Master_Insect");
+        var anim = Game.Get<Animator>("Master_Insect");
+        Assert.Equal("InsectRun", audio.clip.name);
+        Assert.Equal(1.2f, audio.pitch);
         for (int i = 0; i < 1000 && insect.localScale.x > 0; i++) Host.Frames(1);
         Assert.True(insect.position.x > 69.8f);
         Host.Run(3);
         Assert.True(insect.position.x < 69);
-        var anim = Game.Get<Animator>("Master_Insect");
         for (int i = 0; i < 1000 && !anim.GetCurrentAnimatorStateInfo(0).IsName("fly"); i++) Host.Frames(1);
         Assert.Equal("InsectFly", audio.clip.name);
         Assert.Equal(1.1f, audio.pitch);
         Host.Run(0.5f);
         Assert.True(insect.position.y > 0.6f);
-        anim.Play("Run");
+        for (int i = 0; i < 1000 && !anim.GetCurrentAnimatorStateInfo(0).IsName("Run"); i++) Host.Frames(1);
+        Assert.Equal("InsectRun", audio.clip.name);
         Assert.Equal(1.2f, audio.pitch);
+
+        Game.Get<InsectController>("Master_Insect").SleepInsect();
+        for (int i = 0; i < 1000 && !anim.GetCurrentAnimatorStateInfo(0).IsName("Run"); i++) Host.Frames(1);
+        Assert.Equal("InsectRun", audio.clip.name);
+        Assert.Equal(0.5f, insect.position.y, 1);
+        float woke = insect.position.x;
+        Host.Run(3);
+        Assert.NotEqual(woke, insect.position.x);
+        Assert.Equal(0.5f, insect.position.y, 1);
     }
 
     [Fact]

@@ -96,7 +96,7 @@ public class SceneryTests
 
         Game.Start("Scene_2");
         Game.Place(35, 1);
-        Game.Tap(1, new Vector3(40, 0.3f, 0));
+        Game.Tap(1, new Vector3(40.6f, 0.75f, 0));
         for (int i = 0; i < 100 && GameObject.Find("PlayerProjectileImpact(Clone)") == null; i++) Host.Frames(1);
         var light = GameObject.Find("PlayerProjectileImpact(Clone)").GetComponent<Light>();
         Host.Frames(5);
