@@ -30,7 +30,7 @@ public static class Scenes
         // Script execution order: a lever takes its touch before the player's jump.
         Host.Order(typeof(LeaverController), -1);
         // Layer settings: a creature's feet stand on the ground but never meet the player.
-        Physics2D.IgnoreLayerCollision(FeetLayer, PlayerLayer);
+        Host.IgnoreLayers(FeetLayer, PlayerLayer);
     }
 
     // ---------------------------------------------------------------- helpers

@@ -1,6 +1,6 @@
 // Stand-in of the game engine's player loop, and the host's own calls (not engine API) that let a
-// program drive it: reset, register scene builders and the script order, load a scene, run frames,
-// set touches.
+// program drive it: reset, register scene builders, the script order and the layer settings, load a
+// scene, run frames, set touches.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,6 +21,9 @@ namespace StandIn
 
         // The project's script execution order: scripts of a lower order run first in each pass.
         public static void Order(Type script, int order) => World.order[script] = order;
+
+        // The project's layer settings: colliders on these two layers never meet.
+        public static void IgnoreLayers(int layer1, int layer2) => Physics2D.IgnoreLayers(layer1, layer2);
 
         public static void Load(string sceneName) => World.Load(sceneName);
 

@@ -2,8 +2,8 @@
 // box contacts with push-out, trigger and collision messages, and the queries that scripts call.
 // Every collider counts as the axis-aligned box around its shape. A body pushed up out of a solid
 // also loses its sideways velocity, the plain friction that lets a body come to rest; a body that
-// rests on another is not pushed down by it; bodies joined by a hinge do not collide. Pairs of
-// layers set by IgnoreLayerCollision (the project's layer settings) never meet.
+// rests on another is not pushed down by it; bodies joined by a hinge do not collide. Colliders on
+// two layers that the host's layer settings keep apart (Host.IgnoreLayers) never meet.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -127,7 +127,7 @@ namespace UnityEngine
             if (layerSettings) ignoredLayers.Clear();
         }
 
-        public static void IgnoreLayerCollision(int layer1, int layer2)
+        internal static void IgnoreLayers(int layer1, int layer2)
         {
             ignoredLayers.Add((layer1, layer2));
             ignoredLayers.Add((layer2, layer1));
