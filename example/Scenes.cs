@@ -27,8 +27,11 @@ public static class Scenes
             int sceneNum = n;
             Host.Register("Scene_" + n, () => Level(sceneNum));
         }
-        // Script execution order: a lever takes its touch before the player's jump.
+        // Script execution order: a lever, a target or a movable object takes its touch before the
+        // player's jump.
         Host.Order(typeof(LeaverController), -1);
+        Host.Order(typeof(TargetController), -1);
+        Host.Order(typeof(ObjectMovil), -1);
         // Layer settings: a creature's feet stand on the ground but never meet the player.
         Host.IgnoreLayers(FeetLayer, PlayerLayer);
     }

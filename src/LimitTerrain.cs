@@ -27,6 +27,13 @@ public class LimitTerrain : MonoBehaviour {
 		}
 	}
 
+	//This method is called by the childs scripts when the player leaves the limit
+	public void PlayerOffTerrainLimit () {
+		playerOnLimit = false;
+		playerOnLeftSide = false;
+		playerOnRightSide = false;
+	}
+
 	//Making the player unable to go up on ledge
 	void StopPlayer(){
 		if (playerOnLeftSide && playerMovement.swipeValueHor > 0) {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Child trigger of a LimitTerrain: tells it when the player reaches this limit.
+/// Child trigger of a LimitTerrain: tells it when the player reaches this limit and when it leaves it.
 /// </summary>
 public class LimitTerrainTrigger : MonoBehaviour {
 
@@ -16,6 +16,12 @@ public class LimitTerrainTrigger : MonoBehaviour {
 	void OnTriggerEnter2D(Collider2D collision){
 		if (collision.CompareTag ("Player")) {
 			limitTerrain.PlayerOnTerrainLimit (collision);
+		}
+	}
+
+	void OnTriggerExit2D(Collider2D collision){
+		if (collision.CompareTag ("Player")) {
+			limitTerrain.PlayerOffTerrainLimit ();
 		}
 	}
 }

@@ -59,7 +59,7 @@ public class ObjectMovil : MonoBehaviour
 		objectColl = GetComponent<Collider2D>();
 		objectSound = GetComponent<AudioSource>();
 	}
-	void FixedUpdate()
+	void CheckTouchEvents()
 	{
 		//Touch Events on Object
 		if (isGroundObj)
@@ -78,6 +78,7 @@ public class ObjectMovil : MonoBehaviour
 	}
 	private void Update()
 	{
+		CheckTouchEvents();
 		//Moving object to drag postion
 		if (objectPressed)
 		{
@@ -119,7 +120,9 @@ public class ObjectMovil : MonoBehaviour
 					else
 					{
 						// Also reached when the first touch comes while the player is airborne or
-						// the object is in water, which releases it at once.
+						// the object is in water, which releases it at once and leaves it free for
+						// the next touch.
+						if (!isDragging) once = false;
 						ReleaseObject();
 					}
 				}

@@ -23,6 +23,7 @@ public class PlayerMovement : MonoBehaviour
     private float jumpForceRun = 9f;
     public Vector2 startPosLeft;
     private Touch currTouch;
+    private Touch moveTouch;
     /// <summary>
     /// Finger ids use -1 for "no finger assigned".
     /// </summary>
@@ -116,7 +117,7 @@ public class PlayerMovement : MonoBehaviour
     {
        if (playerIsMoving)
        {
-          MovePlayer(swipeValueHor, currTouch, speedMove);
+          MovePlayer(swipeValueHor, moveTouch, speedMove);
        }
     }
 
@@ -169,10 +170,10 @@ public class PlayerMovement : MonoBehaviour
 
                 if (currTouch.phase == TouchPhase.Moved || currTouch.phase == TouchPhase.Stationary) //Movement screen conditions
                 {
-                    // The check compares against 0, not against the stored finger, so movement
-                    // only answers when the movement finger has id 0 (the first finger down).
-                    if (currTouch.position.x <= Screen.width / 2 && finId1 == 0)
+                    // Only the stored movement finger drives the movement.
+                    if (currTouch.position.x <= Screen.width / 2 && finId1 == currTouch.fingerId)
                     {
+                        moveTouch = currTouch;
                         if (!firstTouch)
                         {
                             firstTouch = true;
@@ -304,8 +305,7 @@ public class PlayerMovement : MonoBehaviour
         
         if (s > 0)
         {
-            // The move finger is re-bound every physics step to the last touch from the loop,
-            // which may not be the finger that started the move.
+            // The move finger is re-bound every physics step to the touch that drives the move.
             finId1 = t.fingerId; //Assigns move id to avoid conflict with sprint
 
             // On a moving object the player is translated instead of given velocity, so the
@@ -433,11 +433,11 @@ public class PlayerMovement : MonoBehaviour
                 yield return new WaitForSeconds(0.5f); //Increases jump time
 
                 oneJumpRun = false;
-                // If the movement finger is still held, it is rebound to id 0 so the movement
-                // checks pick it back up after the landing.
+                // If the movement finger is still held, it is rebound to the movement touch so the
+                // movement checks pick it back up after the landing.
                 if (finId1 != -1)
                 {
-                    finId1 = 0;
+                    finId1 = moveTouch.fingerId;
                     finId2 = -1;
                 }
                 else

@@ -20,7 +20,7 @@ public class TargetController : MonoBehaviour
     }
 
     //CALL TOUCH EVENTS
-    private void FixedUpdate()
+    private void Update()
 	{
 		TouchEvents();
 	}

@@ -1,6 +1,6 @@
 // Stand-in of the game engine's player loop, and the host's own calls (not engine API) that let a
 // program drive it: reset, register scene builders, the script order and the layer settings, load a
-// scene, run frames, set touches.
+// scene, set the frame time, run frames, set touches.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,7 +12,9 @@ namespace StandIn
 {
     public static class Host
     {
-        public const float FrameTime = 0.02f;
+        // A frame's time; the fixed steps keep to FixedStep, so a shorter frame may have none.
+        public static float FrameTime = FixedStep;
+        public const float FixedStep = 0.02f;
 
         // Back to a fresh state: no objects, prefs, scenes, touches or ads, time 0.
         public static void Reset() => World.Reset();
@@ -77,7 +79,7 @@ namespace StandIn
         internal static string sceneName = "", pendingScene;
         static bool building;
         static int frame;
-        static double clock;
+        static double clock, fixedClock;
 
         internal static GameObject[] Live() => objects.ToArray();
 
@@ -97,7 +99,8 @@ namespace StandIn
             UnityEngine.Random.InitState(0);
             sceneName = "";
             pendingScene = null;
-            clock = 0;
+            clock = fixedClock = 0;
+            Host.FrameTime = Host.FixedStep;
             Time.time = 0;
             Time.deltaTime = 0;
             Time.timeScale = 1;
@@ -134,14 +137,16 @@ namespace StandIn
             float dt = Host.FrameTime * Time.timeScale;
             clock += dt;
             Time.time = (float)clock;
-            Time.deltaTime = dt;
             touches = fingers.ToList();
 
-            if (dt > 0)
+            while (dt > 0 && fixedClock + Host.FixedStep <= clock + 1e-6)
             {
+                fixedClock += Host.FixedStep;
+                Time.deltaTime = Host.FixedStep;
                 Each("FixedUpdate");
-                Physics2D.Step(dt);
+                Physics2D.Step(Host.FixedStep);
             }
+            Time.deltaTime = dt;
             Each("Update");
             foreach (Coroutine co in coroutines.ToList())
             {

@@ -28,6 +28,12 @@ public class AttackTests
         Assert.Null(GameObject.Find("PlayerProjectile(Clone)"));
         Host.Run(7);
         Assert.True(bar.barLoaded);
+
+        // At 60 frames a second the tap's first frame has no physics step.
+        Host.FrameTime = 1 / 60f;
+        Game.Tap(1, target);
+        Host.Run(0.6f);
+        Assert.NotNull(GameObject.Find("PlayerProjectile(Clone)"));
     }
 
     [Fact]

@@ -22,6 +22,16 @@ public class ObjectTests
         Host.Run(2);
         Assert.InRange(trunk.transform.position.y, 0.25f, 0.5f);
         Assert.True(Game.Get<PlayerMovement>("Player").playerCanJump);
+
+        // A touch while the player is in the air drags nothing, and leaves the object free for
+        // the next touch, even one whose first frame has no physics step (60 frames a second).
+        Game.Place(111, 1.45f);
+        Game.Tap(1, trunk.transform.position);
+        Assert.False(drag.isDragging);
+        Host.Run(1);
+        Host.FrameTime = 1 / 60f;
+        Game.Tap(1, trunk.transform.position);
+        Assert.True(drag.isDragging);
     }
 
     [Fact]
@@ -128,5 +138,17 @@ public class ObjectTests
         Host.Run(1);
         Assert.Equal(x, Game.Player.transform.position.x, 0);
         Assert.Equal(0f, Game.Get<PlayerMovement>("Player").swipeValueHor);
+
+        // Walking away from the limit frees that direction again.
+        Host.Up(0);
+        Host.Frames(1);
+        Game.Swipe(-70);
+        Host.Run(1);
+        Host.Up(0);
+        Host.Frames(1);
+        x = Game.Player.transform.position.x;
+        Game.Swipe(70);
+        Host.Run(0.5f);
+        Assert.True(Game.Player.transform.position.x > x + 1);
     }
 }

@@ -34,6 +34,28 @@ public class PlayerTests
         x = player.position.x;
         Host.Run(1);
         Assert.Equal(x, player.position.x, 3);
+
+        // A movement finger that is not the first one down walks, keeps walking after a jump
+        // taken with a later finger, and stops when it is lifted.
+        Host.Touch(1, 1500, 500);
+        Host.Run(2);
+        Host.Touch(2, 400, 300);
+        Host.Frames(1);
+        Host.Move(2, 430, 300);
+        Host.Frames(2);
+        x = player.position.x;
+        Host.Run(1);
+        Assert.Equal(2.6f, player.position.x - x, 1);
+        Host.Touch(3, 1500, 500);
+        Host.Run(2);
+        x = player.position.x;
+        Host.Run(1);
+        Assert.Equal(2.6f, player.position.x - x, 1);
+        Host.Up(2);
+        Host.Frames(2);
+        x = player.position.x;
+        Host.Run(1);
+        Assert.Equal(x, player.position.x, 3);
     }
 
     [Fact]
