@@ -284,9 +284,8 @@ public class PlayerMovement : MonoBehaviour
 
     private void MovePlayer(float s, Touch t, float v)
     {
-        // The sound choice compares against the literal speeds, so changing speedWalk or speedRun
-        // without these literals silences the footstep loop.
-        if (v == 4.8f && !oneJumpRun && !oneSoundRun)
+        // The footstep loop follows the speed: running or walking.
+        if (v == speedRun && !oneJumpRun && !oneSoundRun)
         {
             playerSound.clip = playerRunning;
             playerSound.pitch = 0.9f;
@@ -294,7 +293,7 @@ public class PlayerMovement : MonoBehaviour
             playerSound.Play();
             oneSoundRun = true;
         }
-        else if (v == 2.6f && !oneSoundWalk)
+        else if (v == speedWalk && !oneSoundWalk)
         {
             playerSound.clip = playerWalking;
             playerSound.pitch = 1f;

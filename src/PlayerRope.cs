@@ -298,9 +298,9 @@ public class PlayerRope : MonoBehaviour
     				collidedChain.position.z), fractionOfJourney);
     	}
 
-        // Exact float equality ends the climb; Lerp clamps at 1, so once the fraction passes 1 the
-        // position lands on the target's y and the check holds.
-        if(playerTransform.position.y == collidedChain.position.y) {
+        // The climb ends once the fraction reaches 1; Lerp clamps there, so the position is on the
+        // target link.
+        if(fractionOfJourney >= 1f) {
 			goDown = false;
 		}
     }
@@ -341,7 +341,7 @@ public class PlayerRope : MonoBehaviour
     				collidedChain.position.z), fractionOfJourney);
     	}
 
-		if(playerTransform.position.y == collidedChain.position.y) {
+		if(fractionOfJourney >= 1f) {
 			goUp = false;
 		}
     }
@@ -448,10 +448,10 @@ public class PlayerRope : MonoBehaviour
 
 			// swipeDistHorizontalRope was already zeroed when the rope was grabbed or by the
 			// finger-lift reset, so it is nonzero only if the left finger stayed down through the
-			// jump; then finId1 0 hands that finger to PlayerMovement.
+			// jump; then finId1 hands that finger to PlayerMovement.
 			if(swipeDistHorizontalRope != 0) {
 				if(Input.touchCount > 0) {
-					playerMovement.finId1 = 0;
+					playerMovement.finId1 = finId1;
 					playerMovement.finId2 = -1;
 				} else {
 					playerMovement.startTime = 0;

@@ -36,14 +36,13 @@ public class RopeTests
         Assert.True(Game.Player.transform.parent.GetSiblingIndexIn(ropeObj) > index);
         Host.Up(0);
         Host.Frames(1);
-        Host.Touch(0, 480, 500);
+        Host.Touch(1, 480, 500);
         Host.Frames(2);
-        Host.Move(0, 560, 500);
+        Host.Move(1, 560, 500);
         Host.Frames(3);
         Assert.True(Game.Player.transform.parent.GetComponent<Rigidbody2D>().velocity.x > 0);
-        Host.Up(0);
-        Host.Frames(1);
 
+        // The swinging finger (not the first one down) is held through the jump and then runs.
         Game.TapRight();
         Host.Run(2);
         Assert.False(rope.onRope);
@@ -51,6 +50,14 @@ public class RopeTests
         Assert.Null(Game.Player.transform.parent);
         Assert.Equal(1f, Game.Player.transform.position.y, 2);
         Assert.False(Game.Get<PlayerState>("Player").playerDeath);
+        float x = Game.Player.transform.position.x;
+        Host.Run(1);
+        Assert.Equal(4.8f, Game.Player.transform.position.x - x, 1);
+        Host.Up(1);
+        Host.Frames(2);
+        x = Game.Player.transform.position.x;
+        Host.Run(1);
+        Assert.Equal(x, Game.Player.transform.position.x, 3);
     }
 }
 

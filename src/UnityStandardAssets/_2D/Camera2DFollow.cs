@@ -28,7 +28,7 @@ namespace UnityStandardAssets._2D
         // Use this for initialization
         private void Start()
         {
-            m_LastTargetPosition = target.position + offset;
+            m_LastTargetPosition = target.position;
             // Z distance between the camera and the offset target, added back below so the
             // look-ahead target sits at the camera's depth.
             m_OffsetZ = (transform.position - target.position + offset).z;
