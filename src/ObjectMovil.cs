@@ -104,8 +104,8 @@ public class ObjectMovil : MonoBehaviour
 
 				//If input is on object
 				bool pressed = objectColl.OverlapPoint(touchPos);
-				// once blocks further touch handling until the object reaches the drag point or
-				// lands again, so a single tap is counted once.
+				// once blocks further touch handling until the object reaches the drag point, lands
+				// again or a touch drags nothing, so a single tap is counted once.
 				if (pressed && !once)
 				{
 					once = true;

@@ -14,7 +14,7 @@ namespace StandIn
     {
         // A frame's time; the fixed steps keep to FixedStep, so a shorter frame may have none.
         public static float FrameTime = FixedStep;
-        public const float FixedStep = 0.02f;
+        internal const float FixedStep = 0.02f;
 
         // Back to a fresh state: no objects, prefs, scenes, touches or ads, time 0.
         public static void Reset() => World.Reset();

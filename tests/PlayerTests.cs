@@ -11,29 +11,25 @@ public class PlayerTests
         Game.Start("Scene_2");
         var player = Game.Player.transform;
         var follow = Game.Get<Camera2DFollow>("Main Camera");
+        // How far the player goes in a second, once the last touch has taken effect.
+        float Moved()
+        {
+            Host.Frames(2);
+            float x = player.position.x;
+            Host.Run(1);
+            return player.position.x - x;
+        }
         Game.Swipe(30);
-        Host.Frames(2);
-        float x = player.position.x;
-        Host.Run(1);
-        Assert.Equal(2.6f, player.position.x - x, 1);
+        Assert.Equal(2.6f, Moved(), 1);
         Assert.False(follow.playerOnLimit);
         Host.Move(0, 470, 300);
-        Host.Frames(2);
-        x = player.position.x;
-        Host.Run(1);
-        Assert.Equal(4.8f, player.position.x - x, 1);
+        Assert.Equal(4.8f, Moved(), 1);
         Host.Move(0, 330, 300);
-        Host.Frames(2);
-        x = player.position.x;
-        Host.Run(1);
-        Assert.Equal(-4.8f, player.position.x - x, 1);
+        Assert.Equal(-4.8f, Moved(), 1);
         Assert.True(player.localScale.x < 0);
         Assert.Equal(-1.3f, follow.offset.x, 3);
         Host.Up(0);
-        Host.Frames(2);
-        x = player.position.x;
-        Host.Run(1);
-        Assert.Equal(x, player.position.x, 3);
+        Assert.Equal(0f, Moved(), 3);
 
         // A movement finger that is not the first one down walks, keeps walking after a jump
         // taken with a later finger, and stops when it is lifted.
@@ -42,20 +38,12 @@ public class PlayerTests
         Host.Touch(2, 400, 300);
         Host.Frames(1);
         Host.Move(2, 430, 300);
-        Host.Frames(2);
-        x = player.position.x;
-        Host.Run(1);
-        Assert.Equal(2.6f, player.position.x - x, 1);
+        Assert.Equal(2.6f, Moved(), 1);
         Host.Touch(3, 1500, 500);
         Host.Run(2);
-        x = player.position.x;
-        Host.Run(1);
-        Assert.Equal(2.6f, player.position.x - x, 1);
+        Assert.Equal(2.6f, Moved(), 1);
         Host.Up(2);
-        Host.Frames(2);
-        x = player.position.x;
-        Host.Run(1);
-        Assert.Equal(x, player.position.x, 3);
+        Assert.Equal(0f, Moved(), 3);
     }
 
     [Fact]
