@@ -94,7 +94,7 @@ public class PlantController : MonoBehaviour
 			//Creating projectile
 			if(!isSleeping)
 			{
-				GameObject pooObj = Instantiate(projectile, spawnPosition.position, Quaternion.identity) as GameObject;
+				GameObject pooObj = Instantiate(projectile, spawnPosition.position, Quaternion.identity);
 				// Rotation here is replaced by the eulerAngles set below.
 				pooObj.transform.LookAt(Vector3.forward);
 				//Force and rotation of object depends of distance
@@ -147,7 +147,7 @@ public class PlantController : MonoBehaviour
 					}
 				}
 				//Creating muzzle particle detailing poo
-				GameObject muzzleObj = Instantiate(muzzleParticle, transform.position, pooObj.transform.rotation) as GameObject;
+				GameObject muzzleObj = Instantiate(muzzleParticle, transform.position, pooObj.transform.rotation);
 				Destroy(muzzleObj, 1.5f);
 			}
 		}

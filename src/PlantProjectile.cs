@@ -21,7 +21,7 @@ public class PlantProjectile : MonoBehaviour
 		playerState = GameObject.Find("Player").GetComponent<PlayerState>();
 		// The prefab field is replaced by its spawned instance, which is parented so it travels
 		// with the projectile.
-		projectileParticle = Instantiate(projectileParticle, transform.position, transform.rotation) as GameObject;
+		projectileParticle = Instantiate(projectileParticle, transform.position, transform.rotation);
 		projectileParticle.transform.parent = transform;
 	}
 	void OnCollisionEnter2D(Collision2D hit)
@@ -34,7 +34,7 @@ public class PlantProjectile : MonoBehaviour
 				hasCollided = true;
 
 				//Instatiate particle on collision
-				impactParticle = Instantiate(impactParticle, transform.position, Quaternion.FromToRotation(Vector3.up, impactNormal)) as GameObject;
+				impactParticle = Instantiate(impactParticle, transform.position, Quaternion.FromToRotation(Vector3.up, impactNormal));
 
 				//Killing player
 				if (hit.gameObject.CompareTag("Player"))

@@ -113,7 +113,7 @@ public class PlayerInteraction : MonoBehaviour
 		anim.SetTrigger("attack");
 		yield return new WaitForSeconds(0.3f);
 		//Creating projectile
-		GameObject projectileObj = Instantiate(projectile, spawnPosition.position, Quaternion.identity) as GameObject;
+		GameObject projectileObj = Instantiate(projectile, spawnPosition.position, Quaternion.identity);
 		projectileObj.GetComponent<Rigidbody2D>().velocity = projectileDir * projectileSpeed;
 		// The bar must reload before the next shot.
 		barController.StatusBarDelay();
