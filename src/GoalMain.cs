@@ -62,7 +62,7 @@ public class GoalMain : MonoBehaviour
     {
         AudioSource.PlayClipAtPoint(playerOnGoalSound, Camera.main.transform.position, 1f);
 
-        GameObject playerOnGoalObj = Instantiate(playerOnGoal, transform.position, Quaternion.identity);
+        Instantiate(playerOnGoal, transform.position, Quaternion.identity);
 
         yield return new WaitForSeconds(1.2f);
         // Lowers the volume by 0.1 every 0.1 seconds, so from 1 the ambience is silent after about

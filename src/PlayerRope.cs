@@ -68,12 +68,7 @@ public class PlayerRope : MonoBehaviour
 	public bool enableRopeIns = false;
 	private bool enableMovement = true;
 
-	/// <summary>
-	/// onceRopeIns is read but not used here; the hint check reads the key again when a rope is
-	/// grabbed.
-	/// </summary>
 	private void Awake() {
-		int onceRopeIns = PlayerPrefs.GetInt("Prefs_onceRopeIns", 0);
 		playerMovement = GetComponent<PlayerMovement>();
 		playerState = GetComponent<PlayerState>();
     	rB = GetComponent<Rigidbody2D>();
