@@ -23,7 +23,6 @@ public class PlayerMovement : MonoBehaviour
     private float jumpForceRun = 9f;
     public Vector2 startPosLeft;
     private Touch currTouch;
-    private Touch moveTouch;
     /// <summary>
     /// Finger ids use -1 for "no finger assigned".
     /// </summary>
@@ -117,7 +116,7 @@ public class PlayerMovement : MonoBehaviour
     {
        if (playerIsMoving)
        {
-          MovePlayer(swipeValueHor, moveTouch, speedMove);
+          MovePlayer(swipeValueHor, speedMove);
        }
     }
 
@@ -173,7 +172,6 @@ public class PlayerMovement : MonoBehaviour
                     // Only the stored movement finger drives the movement.
                     if (currTouch.position.x <= Screen.width / 2 && finId1 == currTouch.fingerId)
                     {
-                        moveTouch = currTouch;
                         if (!firstTouch)
                         {
                             firstTouch = true;
@@ -282,7 +280,7 @@ public class PlayerMovement : MonoBehaviour
         playerIsMoving = false; //Stop player
     }
 
-    private void MovePlayer(float s, Touch t, float v)
+    private void MovePlayer(float s, float v)
     {
         // The footstep loop follows the speed: running or walking.
         if (v == speedRun && !oneJumpRun && !oneSoundRun)
@@ -304,9 +302,6 @@ public class PlayerMovement : MonoBehaviour
         
         if (s > 0)
         {
-            // The move finger is re-bound every physics step to the touch that drives the move.
-            finId1 = t.fingerId; //Assigns move id to avoid conflict with sprint
-
             // On a moving object the player is translated instead of given velocity, so the
             // platform's motion is not overwritten each step.
             if (!playerState.onMovilObject)
@@ -327,8 +322,6 @@ public class PlayerMovement : MonoBehaviour
         }
         else if (s < 0)
         {
-            finId1 = t.fingerId; //Assigns move id to avoid conflict with sprint
-
             if (!playerState.onMovilObject)
             {
                 rb.velocity = new Vector2(-v, rb.velocity.y);
@@ -432,11 +425,10 @@ public class PlayerMovement : MonoBehaviour
                 yield return new WaitForSeconds(0.5f); //Increases jump time
 
                 oneJumpRun = false;
-                // If the movement finger is still held, it is rebound to the movement touch so the
-                // movement checks pick it back up after the landing.
+                // If the movement finger is still held, it keeps its id so the movement checks pick
+                // it back up after the landing.
                 if (finId1 != -1)
                 {
-                    finId1 = moveTouch.fingerId;
                     finId2 = -1;
                 }
                 else
